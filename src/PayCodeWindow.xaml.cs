@@ -62,14 +62,14 @@ namespace PRISAVIO.WindowXaml
         {
             try
             {
-                // Runs on a thread-pool thread every 1.5 s until the window closes; a failed query
-                // is ignored and simply retried on the next tick.
+                // Runs on a thread-pool thread every 1.5 s until the order is paid or the window
+                // closes; a failed query is ignored and simply retried on the next tick.
                 int status = await NetworkManager.GetAsync<int>("api/v1/order/status/" + this.orderId);
                 // status 为 2 表示支付成功
                 if (status == 2)
                 {
-                    // The timer keeps ticking while this call runs, so a paid status seen twice
-                    // can start several user refreshes.
+                    // 停止轮询，一次支付只刷新一次
+                    _orderTimer.Stop();
                     GetUserInfo();
                 }
             }

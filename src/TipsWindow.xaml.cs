@@ -33,10 +33,8 @@ namespace PRISAVIO.WindowXaml
         
         private void BtSure_Click(object sender, RoutedEventArgs e)
         {
-            // Closing already fires OnSure through OnClosed, so the confirm button runs the
-            // callback twice.
+            // OnSure runs once, through OnClosed.
             this.Close();
-            OnSure?.Invoke();
         }
 
         protected override void OnClosed(EventArgs e)
