@@ -136,12 +136,12 @@ namespace PRISAVIO.WindowXaml
         /// </summary>
         public static BitmapImage GenerateQRCode(string text, int pixelsPerModule = 20)
         {
-            var qrGenerator = new QRCodeGenerator();
-            var qrCodeData = qrGenerator.CreateQrCode(text, QRCodeGenerator.ECCLevel.Q); // Q级容错
-            var qrCode = new QRCode(qrCodeData);
+            using var qrGenerator = new QRCodeGenerator();
+            using var qrCodeData = qrGenerator.CreateQrCode(text, QRCodeGenerator.ECCLevel.Q); // Q级容错
+            using var qrCode = new QRCode(qrCodeData);
 
             // 获取 Bitmap 对象
-            var bitmap = qrCode.GetGraphic(pixelsPerModule);
+            using var bitmap = qrCode.GetGraphic(pixelsPerModule);
             return ConvertToBitmapImage(bitmap);
         }
 
@@ -153,15 +153,15 @@ namespace PRISAVIO.WindowXaml
             string logoPath,
             int pixelsPerModule = 20)
         {
-            var qrGenerator = new QRCodeGenerator();
+            using var qrGenerator = new QRCodeGenerator();
             // Q level tolerates about a quarter of the modules being damaged, which leaves room
             // for the centred logo.
-            var qrCodeData = qrGenerator.CreateQrCode(content, QRCodeGenerator.ECCLevel.Q);
-            var qrCode = new QRCode(qrCodeData);
+            using var qrCodeData = qrGenerator.CreateQrCode(content, QRCodeGenerator.ECCLevel.Q);
+            using var qrCode = new QRCode(qrCodeData);
 
             using var logoBitmap = new Bitmap(logoPath);
             // 生成带Logo的二维码
-            var bitmap = qrCode.GetGraphic(
+            using var bitmap = qrCode.GetGraphic(
                 pixelsPerModule,
                 System.Drawing.Color.Black,
                 System.Drawing.Color.White,
