@@ -70,13 +70,13 @@ namespace PRISAVIO.WindowXaml
                             // hidden.
                             this.Show();
                             SetView(1);
-                            Application.Current.MainWindow = (Window)this;
+                            Application.Current.MainWindow = this;
                         }
                         else if (msg.MainType == 4)
                         {
                             this.Show();
                             SetView(4);
-                            Application.Current.MainWindow = (Window)this;
+                            Application.Current.MainWindow = this;
                         }
                     }
                 });

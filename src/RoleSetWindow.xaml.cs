@@ -32,7 +32,7 @@ namespace PRISAVIO.WindowXaml
         
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            var content = TbContent.Text.ToString();
+            var content = TbContent.Text;
             // Empty text keeps the window open and saves nothing; whitespace-only text is saved,
             // since it is not trimmed.
             if (string.IsNullOrEmpty(content))
