@@ -121,13 +121,11 @@ namespace PRISAVIO.WindowXaml
                     // The logo file must exist next to the executable; otherwise the Bitmap
                     // constructor throws from inside the constructor.
                     string logoPath = AppDomain.CurrentDomain.BaseDirectory + "/Image/logo_show.png";
-                    var bmp = GenerateWithLogo(codeString, logoPath);
-                    IgCode.Source = bmp;
+                    IgCode.Source = GenerateWithLogo(codeString, logoPath);
                     return;
                 }
 
-                var bmp2 = GenerateQRCode(codeString);
-                IgCode.Source = bmp2;
+                IgCode.Source = GenerateQRCode(codeString);
             }
         }
 

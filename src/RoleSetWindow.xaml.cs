@@ -20,8 +20,7 @@ namespace PRISAVIO.WindowXaml
         private void InitView()
         {
             // The empty string default means a fresh install opens with an empty box.
-            var role = AppStorage.Instance.Get("SetRole", "");
-            TbContent.Text = role;
+            TbContent.Text = AppStorage.Instance.Get("SetRole", "");
         }
 
         //关闭弹框
