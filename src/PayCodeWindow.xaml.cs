@@ -83,11 +83,11 @@ namespace PRISAVIO.WindowXaml
             try
             {
                 // The stored user is replaced only when the server returns a non-null user.
-                var userBeans = (await NetworkManager.GetAsync<LoginBean>("api/v1/user/info")).user;
+                var userBean = (await NetworkManager.GetAsync<LoginBean>("api/v1/user/info")).user;
                 //储存用户信息
-                if (userBeans != null)
+                if (userBean != null)
                 {
-                    var userJson = JsonConvert.SerializeObject(userBeans);
+                    var userJson = JsonConvert.SerializeObject(userBean);
                     AppStorage.Instance.Put("UserInfo", userJson);
                 }
 

@@ -111,13 +111,13 @@ namespace PRISAVIO.WindowXaml
                 LoadingOverlay.Hide();
 
                 //更新本地用户信息
-                var userBeans = UserUtils.GetUserInfo();
+                var userBean = UserUtils.GetUserInfo();
                 // When no user is stored, the string "null" is still written to storage below.
-                if (userBeans != null)
+                if (userBean != null)
                 {
-                    userBeans.type = MeetType;
+                    userBean.type = MeetType;
                 }
-                var userJson = JsonConvert.SerializeObject(userBeans);
+                var userJson = JsonConvert.SerializeObject(userBean);
                 AppStorage.Instance.Put("UserInfo", userJson);
                 // Subscribers to RefreshMeet read the user info saved on the line above, so this
                 // order must be kept.
