@@ -87,7 +87,7 @@ namespace PRISAVIO.WindowXaml
             // neither stays alive nor reacts to later events.
             Closed += (s, e) =>
             {
-                // ✅ 必须在窗口关闭时移除事件
+                // 必须在窗口关闭时移除事件
                 SimpleEventBus.Unsubscribe(EventMainAction);
             };
         }
@@ -155,7 +155,7 @@ namespace PRISAVIO.WindowXaml
             Close();
             // Close alone ends only this window; Environment.Exit ends the process even when other
             // windows or foreground threads are still running.
-            Environment.Exit(0); // ✅ 强制退出所有线程
+            Environment.Exit(0); // 强制退出所有线程
         }
         /// <summary>
         /// 拖动整个窗体
